@@ -1,0 +1,36 @@
+/*
+ * Opens the configuration file of the library that defines a given type, rather than the running
+ * program's own file. First it registers an assembly-resolve handler that matches a requested
+ * name, by simple name only, against libraries already loaded in the process, so custom section
+ * types can be found when the file is read.
+ */
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace QuaveVio.DeviceManagement.Plugins
+{
+    public class ConfigurationHelper
+    {
+        public static Configuration GetPluginConfiguration(Type pluginType)
+        {
+            //----------------------------------------------------------------------
+            // Load additional assemblies if needed. This occurs when a custom config
+            // section needs to be parsed by a standalone application.
+            //----------------------------------------------------------------------
+            AppDomain.CurrentDomain.AssemblyResolve += (o, args) => AppDomain.CurrentDomain.GetAssemblies()
+                .Where(asm => asm.GetName().Name == args.Name.Split(',')[0])
+                .FirstOrDefault();
+
+            Assembly pluginAssembly = Assembly.GetAssembly(pluginType);
+            string pluginDir = Path.GetDirectoryName(pluginAssembly.CodeBase);
+            string pluginAssemblyPath = Path.GetFileName(pluginAssembly.CodeBase);
+            // LocalPath turns the file URI taken from CodeBase into an ordinary file path, and
+            // OpenExeConfiguration then opens that path with ".config" appended.
+            System.Uri uri = new Uri(Path.Combine(pluginDir, pluginAssemblyPath));
+            return ConfigurationManager.OpenExeConfiguration(uri.LocalPath);
+        }
+    }
+}
