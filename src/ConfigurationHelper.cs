@@ -25,11 +25,9 @@ namespace QuaveVio.DeviceManagement.Plugins
                 .FirstOrDefault();
 
             Assembly pluginAssembly = Assembly.GetAssembly(pluginType);
-            string pluginDir = Path.GetDirectoryName(pluginAssembly.CodeBase);
-            string pluginAssemblyPath = Path.GetFileName(pluginAssembly.CodeBase);
             // LocalPath turns the file URI taken from CodeBase into an ordinary file path, and
             // OpenExeConfiguration then opens that path with ".config" appended.
-            System.Uri uri = new Uri(Path.Combine(pluginDir, pluginAssemblyPath));
+            System.Uri uri = new Uri(pluginAssembly.CodeBase);
             return ConfigurationManager.OpenExeConfiguration(uri.LocalPath);
         }
     }
