@@ -14,15 +14,19 @@ namespace QuaveVio.DeviceManagement.Plugins
 {
     public class ConfigurationHelper
     {
+        private static readonly ResolveEventHandler ResolveLoadedAssembly = (o, args) => AppDomain.CurrentDomain.GetAssemblies()
+                .Where(asm => asm.GetName().Name == args.Name.Split(',')[0])
+                .FirstOrDefault();
+
         public static Configuration GetPluginConfiguration(Type pluginType)
         {
             //----------------------------------------------------------------------
             // Load additional assemblies if needed. This occurs when a custom config
             // section needs to be parsed by a standalone application.
             //----------------------------------------------------------------------
-            AppDomain.CurrentDomain.AssemblyResolve += (o, args) => AppDomain.CurrentDomain.GetAssemblies()
-                .Where(asm => asm.GetName().Name == args.Name.Split(',')[0])
-                .FirstOrDefault();
+            // Taken off first, so repeated calls keep one handler.
+            AppDomain.CurrentDomain.AssemblyResolve -= ResolveLoadedAssembly;
+            AppDomain.CurrentDomain.AssemblyResolve += ResolveLoadedAssembly;
 
             Assembly pluginAssembly = Assembly.GetAssembly(pluginType);
             // LocalPath turns the file URI taken from CodeBase into an ordinary file path, and
