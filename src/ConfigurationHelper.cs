@@ -6,7 +6,6 @@
  */
 using System;
 using System.Configuration;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -31,7 +30,7 @@ namespace QuaveVio.DeviceManagement.Plugins
             Assembly pluginAssembly = Assembly.GetAssembly(pluginType);
             // LocalPath turns the file URI taken from CodeBase into an ordinary file path, and
             // OpenExeConfiguration then opens that path with ".config" appended.
-            System.Uri uri = new Uri(pluginAssembly.CodeBase);
+            Uri uri = new Uri(pluginAssembly.CodeBase);
             return ConfigurationManager.OpenExeConfiguration(uri.LocalPath);
         }
     }
